@@ -6,6 +6,8 @@ public class Sound : MonoBehaviour
         eat=1,
         fireworks=2,
         jinbi=3,
+        fire=4,
+        otherFire=5,
     }
 
     public static Sound instance;
@@ -14,6 +16,8 @@ public class Sound : MonoBehaviour
     public AudioSource eat;
     public AudioSource jinbi;
     public AudioSource[] fireworks;
+    public AudioSource fire;
+    public AudioSource otherFire;
 
     void Awake()
     {
@@ -46,6 +50,12 @@ public class Sound : MonoBehaviour
                     fireworks[2].Play();
                 }
               break;
+            case soundName.fire:
+                fire.Play();
+                break;
+            case soundName.otherFire:
+                otherFire.Play();
+                break;
         }
     }
 }

@@ -1,0 +1,12 @@
+using UnityEngine.SceneManagement;
+
+namespace FarmGame
+{
+    public class Base
+    {
+        public static void BackHome()
+        {
+            SceneManager.LoadScene("Enter");
+        }
+    }
+}

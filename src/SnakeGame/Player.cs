@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace SnakeGame
+{
+    public class Player : MonoBehaviour
+    {
+    }
+}
