@@ -15,7 +15,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
         public static bool operator ==(Object a, Object b) => !a || !b ? !a && !b : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public override string ToString() => name;
 
         public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original);
         public static void Destroy(Object obj) => Engine.doomed.Add(obj);

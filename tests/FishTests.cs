@@ -188,10 +188,10 @@ public class FishTests
         Assert.Equal(500, PlayerPrefs.GetInt("goldNum"));
         Assert.Null(Host.Find("hitNet_1"));
         Transform number = Host.Find("number").transform, coin = Host.Find("coin").transform, aim = Host.Find("playerCoin").transform;
-        float startY = number.position.y, startDistance = Vector3.Distance(coin.position, aim.position);
+        float startY = number.position.y, startDistance = Vector2.Distance(coin.position, aim.position);
         Engine.Run(0.5f);
         Assert.True(number.position.y > startY);
-        Assert.True(Vector3.Distance(coin.position, aim.position) < startDistance);
+        Assert.True(Vector2.Distance(coin.position, aim.position) < startDistance);
         Engine.Run(1.5f);
         Assert.Null(Host.Find("number"));
         Assert.Null(Host.Find("coin"));

@@ -74,7 +74,7 @@ public class SnakeTests
         Host.Click(start + new Vector3(0, 3, 0));
         Engine.Run(1);
         Vector3 head = snake.snakeSprite.transform.position;
-        Assert.True(head.y > start.y + 1, "head at " + head);
+        Assert.True(head.y > start.y + 1);
         Assert.Equal(start.x, head.x, 1);
         Assert.True(snake.snakeList[1].transform.position.y < head.y);
 
