@@ -30,7 +30,6 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects.Where(g => g.transform.parent == null && !g.kept).ToList())
                 Kill(go);
-            routines.RemoveAll(r => r.owner != null && !r.owner.gameObject.live);
             building = true;
             scene = build(name);
             building = false;
