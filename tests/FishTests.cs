@@ -58,6 +58,8 @@ public class FishTests
         Assert.False(fish.activeSelf);
         Engine.Run(0.2f);
         Assert.True(fish.activeSelf);
+        Engine.Run(1);
+        Assert.InRange(fish.transform.position.x, -11, -5);
     }
 
     [Fact]

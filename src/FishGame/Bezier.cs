@@ -299,8 +299,9 @@ namespace FishGame
                     initMove(moveInfo);
                 }
             }
-            else
+            else if (moveInfo.moveCurveIndex == curveCount)
             {
+                moveInfo.moveCurveIndex++;
                 StartCoroutine(WaitForReset(moveInfo));
             }
         }
