@@ -123,11 +123,11 @@ public class Bullet : MonoBehaviour {
         this.isAI = isAI;
     }
 
-    public void setGoldRectTransform(FishGame.Gold gold) {
+    public void setGold(FishGame.Gold gold) {
         this.gold = gold;
     }
 
-    public FishGame.Gold getGoldRectTransform() {
+    public FishGame.Gold getGold() {
         return gold;
     }
 }

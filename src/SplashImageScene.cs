@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class SplashImageScene : Scene {
     public RectTransform logo;
-    const float targetAngels = 0;
+    const float targetAngles = 0;
     float initAngles = 90f;
     float beginTime;
     float time = 1;
@@ -21,7 +21,7 @@ public class SplashImageScene : Scene {
         float t = Time.time - beginTime;
         if (t < 2) {
             float proportion = t / time;
-            logo.localEulerAngles = new Vector3(0, Mathf.Lerp(initAngles, targetAngels, proportion), 0);
+            logo.localEulerAngles = new Vector3(0, Mathf.Lerp(initAngles, targetAngles, proportion), 0);
         } else {
             SceneManager.LoadScene("Enter");
         }

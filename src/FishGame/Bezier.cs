@@ -265,7 +265,7 @@ namespace FishGame
                 }
                 float length = CalculateCubicBezierLength(moveInfo.moveCurveIndex);
                 float time = length / moveInfo.speed;
-                moveInfo.addTPreSecond = 1 / (time);
+                moveInfo.addTPerSecond = 1 / (time);
                 moveInfo.lastTime = Time.time;
                 moveInfo.t = 0;
             }
@@ -275,7 +275,7 @@ namespace FishGame
         {
             if (moveInfo.moveCurveIndex < curveCount)
             {
-                if (moveInfo.addTPreSecond < 0)
+                if (moveInfo.addTPerSecond < 0)
                 {
                     initMove(moveInfo);
                 }
@@ -283,7 +283,7 @@ namespace FishGame
                 float currentTime = Time.time;
                 float deltaTime = currentTime - moveInfo.lastTime;
                 moveInfo.lastTime = currentTime;
-                moveInfo.t += moveInfo.addTPreSecond * deltaTime;//各种速度渐变时只修改 moveInfo.addTPreSecond 即可
+                moveInfo.t += moveInfo.addTPerSecond * deltaTime;//各种速度渐变时只修改 moveInfo.addTPerSecond 即可
                 float t = moveInfo.t;
                 if (t <= 1)
                 {

@@ -8,7 +8,7 @@ namespace FishGame {
         public int moveCurveIndex;
         public float lastTime = -1;
         public float speed = 1;
-        public float addTPreSecond = -1;
+        public float addTPerSecond = -1;
         public float delay;
         public float dy;
         public float t;
@@ -29,7 +29,7 @@ namespace FishGame {
         /// 改变速度
         /// </summary>
         public void changeSpeed(float speed) {
-            addTPreSecond = addTPreSecond * speed / this.speed;
+            addTPerSecond = addTPerSecond * speed / this.speed;
             this.speed = speed;
         }
 
@@ -41,7 +41,7 @@ namespace FishGame {
             moveCurveIndex = 0;
             speed = 1;
             t = 0;
-            addTPreSecond = -1;
+            addTPerSecond = -1;
             moveGameObject.transform.position = new Vector3(-1000, -1000, 0);
             moveGameObject.SetActive(true);
         }

@@ -80,7 +80,7 @@ namespace FishGame {
                 bullet.transform.eulerAngles = transform.eulerAngles;
                 bullet.setBulletId(wenponGrade - 1);
                 bullet.setIsAI(isAI);
-                bullet.setGoldRectTransform(gold);
+                bullet.setGold(gold);
                 bullet.move(transform.eulerAngles.z);
             }
         }

@@ -204,27 +204,27 @@ namespace SnakeGame
 
             if (snakeList.Count > FirstPhysicsIndex)
             {
-                GameObject perhysicsNode = null;
+                GameObject physicsNode = null;
                 if (DestroySnakePhysicsList.Count > 0)
                 {
-                    perhysicsNode = DestroySnakePhysicsList[0];
-                    perhysicsNode.SetActive(true);
+                    physicsNode = DestroySnakePhysicsList[0];
+                    physicsNode.SetActive(true);
                     DestroySnakePhysicsList.RemoveAt(0);
                 }
                 else
                 {
-                    perhysicsNode = Instantiate(snakePhysics) as GameObject;
-                    perhysicsNode.transform.parent = Game.instance.physics.transform;
+                    physicsNode = Instantiate(snakePhysics) as GameObject;
+                    physicsNode.transform.parent = Game.instance.physics.transform;
                 }
-                perhysicsNode.transform.position = newOne.transform.position;
-                perhysicsNode.name = name;
-                snakePhysicsList.Add(perhysicsNode);
+                physicsNode.transform.position = newOne.transform.position;
+                physicsNode.name = name;
+                snakePhysicsList.Add(physicsNode);
             }
         }
 
         void ResetOne(int index)
         {
-            GameObject node = snakeList[index], perhysicsNode;
+            GameObject node = snakeList[index], physicsNode;
             Vector3 euler = Vector3.zero;
             if (index >= 1)
             {
@@ -244,8 +244,8 @@ namespace SnakeGame
             node.transform.localScale = new Vector3(1, 1, 1);
             if (index >= FirstPhysicsIndex)
             {
-                perhysicsNode = snakePhysicsList[index - FirstPhysicsIndex];
-                perhysicsNode.transform.position = node.transform.position;
+                physicsNode = snakePhysicsList[index - FirstPhysicsIndex];
+                physicsNode.transform.position = node.transform.position;
             }
         }
 
@@ -284,9 +284,9 @@ namespace SnakeGame
             Init();
         }
 
-        public void Add(int lenght)
+        public void Add(int length)
         {
-            addLength = lenght;
+            addLength = length;
         }
 
         public Snake setSleep(bool isSleep)
@@ -307,7 +307,7 @@ namespace SnakeGame
                 }
                 else
                 {
-                    StartCoroutine(weakUp());
+                    StartCoroutine(wakeUp());
                 }
             }
             else
@@ -317,7 +317,7 @@ namespace SnakeGame
             return this;
         }
 
-        IEnumerator weakUp()
+        IEnumerator wakeUp()
         {
             UI.instance.pauseText.text = "睡觉";
 
