@@ -66,8 +66,7 @@ namespace FishGame
             else
             {
                 Debug.LogError("控制点数量错误！应该为3n+1");
-                Object trail = GetComponent("Bezier");
-                Destroy(trail);
+                Destroy(GetComponent("Bezier"));
             }
         }
 

@@ -23,8 +23,7 @@ namespace FishGame {
         }
 
         public RectTransform getGoldRectTransform() {
-            RectTransform rect = GetComponent<RectTransform>();
-            return rect;
+            return GetComponent<RectTransform>();
         }
 
         public bool changeGold(int num) {

@@ -190,7 +190,7 @@ namespace SnakeGame
             else
             {
                 snakeSprite.color = Game.snakeColor[Game.snakeId];
-                newOne = Instantiate(snakeSprite.gameObject) as GameObject;
+                newOne = Instantiate(snakeSprite.gameObject);
             }
             newOne.transform.parent = transform;
             Vector3 euler = snakeList[snakeList.Count - 1].transform.localEulerAngles;
@@ -213,7 +213,7 @@ namespace SnakeGame
                 }
                 else
                 {
-                    physicsNode = Instantiate(snakePhysics) as GameObject;
+                    physicsNode = Instantiate(snakePhysics);
                     physicsNode.transform.parent = Game.instance.physics.transform;
                 }
                 physicsNode.transform.position = newOne.transform.position;

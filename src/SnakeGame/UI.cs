@@ -62,7 +62,7 @@ namespace SnakeGame
 			{
                 yield return new WaitForSeconds(Random.Range(0.2f, 0.5f));
                 fireworks.startColor = colors[Random.Range(0, colors.Length)];
-                GameObject clone = Instantiate(fireworks.gameObject) as GameObject;
+                GameObject clone = Instantiate(fireworks.gameObject);
                 clone.transform.position = new Vector3(Random.Range(-10f + 10 * (i % 2), 10 * (i % 2)), Random.Range(0f, 7f), -2);
                 Sound.instance.Play(Sound.soundName.fireworks);
 			}
