@@ -43,7 +43,7 @@ public class Bullet : MonoBehaviour {
         if (isMove) {
             if (Util.isInScreen(transform.position)) {
                 transform.Translate(new Vector3(0, 0.08f, 0));
-            } else if (bulletBounceTimes < 2) {
+            } else if (bulletBounceTimes < FishGame.Config.bulletBounceTimes) {
                 bulletBounce();
                 bulletBounceTimes++;
             } else {
